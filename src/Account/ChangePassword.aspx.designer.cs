@@ -1,0 +1,5 @@
+namespace ASPNETAJAX.Account {
+    public partial class ChangePassword {
+        protected global::System.Web.UI.WebControls.ChangePassword ChangeUserPassword;
+    }
+}

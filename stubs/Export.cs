@@ -183,7 +183,11 @@ namespace Infragistics.Web.UI.GridControls
                     line(new[] { text });
             line(columns.Select(c => Cell(null, c.Header.Text)).ToArray());
             foreach (int i in grid.Rows(DataExportMode == DataExportMode.AllDataInDataSource))
-                line(columns.Select(c => Cell(new GridRecordItem { Value = grid.Value(c, i) }, Convert.ToString(grid.Value(c, i)))).ToArray());
+                line(columns.Select(c =>
+                {
+                    object value = grid.Value(c, i);
+                    return Cell(new GridRecordItem { Value = value }, Convert.ToString(value));
+                }).ToArray());
             MemoryStream stream = new MemoryStream();
             document.Save(stream, false);
             Download.Send(DownloadName + ".pdf", "application/pdf", stream.ToArray());

@@ -270,13 +270,22 @@ namespace Infragistics.Web.UI.GridControls
             return String.IsNullOrEmpty(DataKeyFields) ? i.ToString() : Convert.ToString(Table.Rows[i][DataKeyFields]);
         }
 
+        /// <summary>Names a cell: its column's key and its row's key; the posted input is the grid's UniqueID, "$", this.</summary>
+        string CellKey(GridField column, int i) { return column.Key + "$" + RowKey(i); }
+
+        static bool TriState(GridField column)
+        {
+            UnboundCheckBoxField unbound = column as UnboundCheckBoxField;
+            return unbound != null && unbound.HeaderCheckBoxMode == CheckBoxMode.TriState;
+        }
+
         static string FieldName(BoundDataField field) { return field.DataFieldName ?? field.Key; }
 
         /// <summary>A bound cell's value, or an unbound checkbox's state.</summary>
         internal object Value(GridField column, int i)
         {
             BoundDataField bound = column as BoundDataField;
-            return bound == null ? ticked.Contains(column.Key + "$" + RowKey(i)) : Table.Rows[i][FieldName(bound)];
+            return bound == null ? ticked.Contains(CellKey(column, i)) : Table.Rows[i][FieldName(bound)];
         }
 
         static bool IsTrue(object value)
@@ -316,10 +325,9 @@ namespace Infragistics.Web.UI.GridControls
             EditingCore core = Behaviors.EditingCore;
             string events = core == null ? "" : " onfocus=\"" + ClientCall(core.Behaviors.CellEditing.CellEditingClientEvents.EnteredEditMode)
                 + "\" onchange=\"" + ClientCall(core.EditingClientEvents.CellValueChanged) + "\"";
-            UnboundCheckBoxField unbound = column as UnboundCheckBoxField;
-            if (unbound != null || column is BoundCheckBoxField)
+            if (column is UnboundCheckBoxField || column is BoundCheckBoxField)
                 return "<input type=\"checkbox\" name=\"" + name + "\"" + (IsTrue(value) ? " checked=\"checked\"" : "") + events
-                    + (unbound != null && unbound.HeaderCheckBoxMode == CheckBoxMode.TriState ? " data-tri=\"" + column.Key + "\" onclick=\"igTri(this,'" + column.Key + "')\"" : "") + " />";
+                    + (TriState(column) ? " data-tri=\"" + column.Key + "\" onclick=\"igTri(this,'" + column.Key + "')\"" : "") + " />";
             string editorID = Settings(column).Select(s => s.EditorID).FirstOrDefault(id => id != null);
             EditorProvider provider = EditorProviders.FirstOrDefault(p => p.ID == editorID);
             string text = HttpUtility.HtmlAttributeEncode(EditText(value));
@@ -338,18 +346,15 @@ namespace Infragistics.Web.UI.GridControls
         {
             writer.Write("<div id=\"{0}\"><input type=\"hidden\" name=\"{1}\" /><table border=\"1\"><tr>", ClientID, UniqueID);
             foreach (GridField column in Columns)
-            {
-                UnboundCheckBoxField unbound = column as UnboundCheckBoxField;
-                writer.Write("<th{0}>{1}{2}</th>", CellStyle(column), unbound != null && unbound.HeaderCheckBoxMode == CheckBoxMode.TriState
+                writer.Write("<th{0}>{1}{2}</th>", CellStyle(column), TriState(column)
                     ? "<input type=\"checkbox\" data-head=\"" + column.Key + "\" onclick=\"igTri(this,'" + column.Key + "',this.checked)\" />" : "", HttpUtility.HtmlEncode(column.Header.Text));
-            }
             writer.Write("</tr>");
             foreach (int i in Rows(false))
             {
                 writer.Write("<tr>");
                 foreach (GridField column in Columns)
                     writer.Write("<td{0}>{1}</td>", CellStyle(column), Editable(column)
-                        ? Editor(column, Value(column, i), UniqueID + "$" + column.Key + "$" + RowKey(i)) : Text(column, Value(column, i)));
+                        ? Editor(column, Value(column, i), UniqueID + "$" + CellKey(column, i)) : Text(column, Value(column, i)));
                 writer.Write("</tr>");
                 RenderChildRows(writer, Table.Rows[i]);
             }
@@ -395,7 +400,7 @@ namespace Infragistics.Web.UI.GridControls
             {
                 foreach (GridField column in Columns.Where(Editable))
                 {
-                    string key = column.Key + "$" + RowKey(i), value = posted[UniqueID + "$" + key];
+                    string key = CellKey(column, i), value = posted[UniqueID + "$" + key];
                     BoundDataField bound = column as BoundDataField;
                     if (bound == null)
                     {

@@ -48,9 +48,8 @@ namespace ASPNETAJAX
             this.WebHierarchicalDataGrid1.Columns.Clear();
             AddColumn("A1", "A1", "System.String", false);
             AddColumn("A2", "A2", "System.Int64", false);
-            // Declared as Int64, yet the table built here fills it with strings such as "Hidden
-            // 3".
-            AddColumn("Hidden", "Hidden", "System.Int64", true);
+            // A string, as the table built here fills it with values such as "Hidden 3".
+            AddColumn("Hidden", "Hidden", "System.String", true);
             AddColumn("A3", "A3", "System.DateTime", false);
             AddColumn("A5", "A5", "System.String", false);
         }
@@ -155,7 +154,7 @@ namespace ASPNETAJAX
                 dr["A2"] = i;
                 dr["Hidden"] = "Hidden " + i;
                 dr["A3"] = DateTime.Now.AddDays(i).Date;
-                dr["A4"] = (i / 2 == 0).ToString();
+                dr["A4"] = (i % 2 == 0).ToString();
                 dr["A5"] = "Active";
                 dt.Rows.Add(dr);
             }

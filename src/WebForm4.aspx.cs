@@ -136,7 +136,7 @@ namespace ASPNETAJAX
         {
             // Keeps only the anchor text: "<a href='…'> Y05</a>" becomes " Y05", leading space
             // included; numbers pass through unchanged.
-            e.WorksheetCell.Value = System.Text.RegularExpressions.Regex.Replace(e.GridCell.Value.ToString(), @"<a[^>]+>([^<]+)</a>", @"$1");
+            e.WorksheetCell.Value = System.Text.RegularExpressions.Regex.Replace(Convert.ToString(e.GridCell.Value), @"<a[^>]+>([^<]+)</a>", @"$1");
             // Cancels the default export of this cell so the stripped value set above is kept.
             e.Cancel = true;
         }
@@ -154,7 +154,7 @@ namespace ASPNETAJAX
         {
             // Cells without a grid cell keep their default export value.
             if (e.GridCell != null)
-                e.ExportValue = System.Text.RegularExpressions.Regex.Replace(e.GridCell.Value.ToString(), @"<a[^>]+>([^<]+)</a>", @"$1");
+                e.ExportValue = System.Text.RegularExpressions.Regex.Replace(Convert.ToString(e.GridCell.Value), @"<a[^>]+>([^<]+)</a>", @"$1");
         }
     }
 }

@@ -82,9 +82,11 @@ namespace ASPNETAJAX
                 WebHierarchicalDataGrid1.GridView.EditorProviders.Add(dtpicker);
 
                 EditingColumnSetting cs = new EditingColumnSetting();
-                // A3 holds DateTime values, so it is edited with the date picker.
+                // A3 holds DateTime values, so it is edited with the date picker in place of the
+                // read-only setting that AddColumn gave it.
                 cs.ColumnKey = "A3";
                 cs.EditorID = "DateInputProvider";
+                WebHierarchicalDataGrid1.GridView.Behaviors.EditingCore.Behaviors.CellEditing.ColumnSettings.RemoveAll(s => s.ColumnKey == "A3");
                 WebHierarchicalDataGrid1.GridView.Behaviors.EditingCore.Behaviors.CellEditing.ColumnSettings.Add(cs);
 
                 //register provider
@@ -99,9 +101,10 @@ namespace ASPNETAJAX
                 //Add as Column Setting
                 cs = new EditingColumnSetting();
                 // A5 holds only "Active" in the generated rows, which is one of the two drop-down
-                // items.
+                // items; it too is edited in place of its read-only setting.
                 cs.ColumnKey = "A5";
                 cs.EditorID = "DropDownProvider";
+                WebHierarchicalDataGrid1.GridView.Behaviors.EditingCore.Behaviors.CellEditing.ColumnSettings.RemoveAll(s => s.ColumnKey == "A5");
                 WebHierarchicalDataGrid1.GridView.Behaviors.EditingCore.Behaviors.CellEditing.ColumnSettings.Add(cs);
 
                 WebHierarchicalDataGrid1.GridView.Behaviors.EditingCore.RowUpdating += EditingCore_RowUpdating;
@@ -210,9 +213,8 @@ namespace ASPNETAJAX
                 // Keeping only the date drops the time part, so the date picker shows whole days:
                 // i = 3 gives today plus three days at midnight.
                 dr["A3"] = DateTime.Now.AddDays(i).Date;
-                // Integer division means only i = 1 yields "True" here; every other row gets
-                // "False".
-                dr["A4"] = (i / 2 == 0).ToString();
+                // Even rows get "True" and odd rows "False".
+                dr["A4"] = (i % 2 == 0).ToString();
                 dr["A5"] = "Active";
                 dt.Rows.Add(dr);
             }
@@ -316,7 +318,7 @@ namespace ASPNETAJAX
             EditingColumnSetting cs = new EditingColumnSetting();
             cs.ColumnKey = columnKey;
             // All bound columns begin read-only; an EditorID setting added for the same key does
-            // not change that flag.
+            // not change that flag, so Page_Load removes this setting for the columns it edits.
             cs.ReadOnly = true;
             WebHierarchicalDataGrid1.GridView.Behaviors.EditingCore.Behaviors.CellEditing.ColumnSettings.Add(cs);
         }
@@ -372,6 +374,7 @@ namespace ASPNETAJAX
         {
             BoundCheckBoxField cbfield = new BoundCheckBoxField();
             cbfield.Key = columnKey;
+            cbfield.DataFieldName = columnKey;
 
             cbfield.DataType = "System.Boolean";
             cbfield.Header.Text = columnKey;
@@ -399,7 +402,7 @@ namespace ASPNETAJAX
         {
             // Anchor tags are replaced by their inner text, so "<a href=x>Go</a>" exports as "Go".
             // Cancel keeps the default export from overwriting this value.
-            e.WorksheetCell.Value = Regex.Replace(e.GridCell.Value.ToString(), "<a[^>]+>([^<]+)</a>", "$1");
+            e.WorksheetCell.Value = Regex.Replace(Convert.ToString(e.GridCell.Value), "<a[^>]+>([^<]+)</a>", "$1");
             e.Cancel = true;
         }
 
@@ -417,7 +420,7 @@ namespace ASPNETAJAX
             // Rows such as headers may have no grid cell, so the value is only rewritten when
             // there is one.
             if (e.GridCell != null)
-                e.ExportValue = Regex.Replace(e.GridCell.Value.ToString(), "<a[^>]+>([^<]+)</a>", "$1");
+                e.ExportValue = Regex.Replace(Convert.ToString(e.GridCell.Value), "<a[^>]+>([^<]+)</a>", "$1");
         }
 
         /// <summary>

@@ -136,7 +136,7 @@ namespace Infragistics.Web.UI.GridControls
         internal void Update(object grid, DataRow row, string field, object value)
         {
             RowUpdating?.Invoke(grid, new RowUpdatingEventArgs());
-            row[field] = value;
+            row[field] = value as string == "" ? DBNull.Value : value;
             RowUpdated?.Invoke(grid, new RowUpdatedEventArgs());
         }
     }
@@ -279,13 +279,13 @@ namespace Infragistics.Web.UI.GridControls
             return unbound != null && unbound.HeaderCheckBoxMode == CheckBoxMode.TriState;
         }
 
-        static string FieldName(BoundDataField field) { return field.DataFieldName ?? field.Key; }
+        static string FieldName(BoundDataField field) { return field.DataFieldName; }
 
-        /// <summary>A bound cell's value, or an unbound checkbox's state.</summary>
+        /// <summary>A bound cell's value (none where the column names no field), or an unbound checkbox's state.</summary>
         internal object Value(GridField column, int i)
         {
             BoundDataField bound = column as BoundDataField;
-            return bound == null ? ticked.Contains(CellKey(column, i)) : Table.Rows[i][FieldName(bound)];
+            return bound == null ? ticked.Contains(CellKey(column, i)) : FieldName(bound) == null ? null : Table.Rows[i][FieldName(bound)];
         }
 
         static bool IsTrue(object value)

@@ -33,20 +33,24 @@ namespace SiteTests
         }
 
         [Fact]
-        public async Task WebForm5SavesATickedA4AndKeepsBoundColumnsReadOnly()
+        public async Task WebForm5SavesEditedCellsAndKeepsOtherBoundColumnsReadOnly()
         {
             Browser browser = new Browser();
             string html = await browser.Get("WebForm5.aspx");
-            Assert.Contains("name=\"WebHierarchicalDataGrid1$A4$Y01\" checked=\"checked\"", html);
+            Assert.Contains("name=\"WebHierarchicalDataGrid1$A4$Y02\" checked=\"checked\"", html);
+            Assert.DoesNotContain("name=\"WebHierarchicalDataGrid1$A4$Y01\" checked", html);
             Assert.DoesNotContain("$A1$", html);
-            Assert.DoesNotContain("$A3$", html);
-            Assert.DoesNotContain("<select", html);
+            Assert.Contains("<input type=\"date\" name=\"WebHierarchicalDataGrid1$A3$Y01\"", html);
+            Assert.Contains("<select name=\"WebHierarchicalDataGrid1$A5$Y01\"", html);
             Assert.Contains("<td style=\"width:100px\">Y05</td>", html);
 
-            await browser.Submit("Save", "$A4$Y05", "on", "$A4$Y01", null);
+            await browser.Submit("Save", "$A4$Y05", "on", "$A4$Y02", null, "$A3$Y04", "2030-01-02", "$A3$Y06", "", "$A5$Y03", "DeActive");
             html = await browser.Get("WebForm5.aspx");
             Assert.Contains("name=\"WebHierarchicalDataGrid1$A4$Y05\" checked=\"checked\"", html);
-            Assert.DoesNotContain("name=\"WebHierarchicalDataGrid1$A4$Y01\" checked", html);
+            Assert.DoesNotContain("name=\"WebHierarchicalDataGrid1$A4$Y02\" checked", html);
+            Assert.Contains("name=\"WebHierarchicalDataGrid1$A3$Y04\" value=\"2030-01-02\"", html);
+            Assert.Contains("name=\"WebHierarchicalDataGrid1$A3$Y06\" value=\"\"", html);
+            Assert.Matches("A5\\$Y03\"[^>]*><option value=\"Active\">Active</option><option value=\"DeActive\" selected", html);
         }
 
         [Fact]

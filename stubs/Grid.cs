@@ -279,13 +279,11 @@ namespace Infragistics.Web.UI.GridControls
             return unbound != null && unbound.HeaderCheckBoxMode == CheckBoxMode.TriState;
         }
 
-        static string FieldName(BoundDataField field) { return field.DataFieldName; }
-
         /// <summary>A bound cell's value (none where the column names no field), or an unbound checkbox's state.</summary>
         internal object Value(GridField column, int i)
         {
             BoundDataField bound = column as BoundDataField;
-            return bound == null ? ticked.Contains(CellKey(column, i)) : FieldName(bound) == null ? null : Table.Rows[i][FieldName(bound)];
+            return bound == null ? ticked.Contains(CellKey(column, i)) : bound.DataFieldName == null ? null : Table.Rows[i][bound.DataFieldName];
         }
 
         static bool IsTrue(object value)
@@ -382,7 +380,7 @@ namespace Infragistics.Web.UI.GridControls
                     continue;
                 writer.Write("<tr><td colspan=\"{0}\"><table border=\"1\">", Columns.Count);
                 foreach (DataRow child in row.GetChildRows(relation))
-                    writer.Write("<tr>" + String.Concat(band.Columns.OfType<BoundDataField>().Select(c => "<td>" + Text(c, child[FieldName(c)]) + "</td>")) + "</tr>");
+                    writer.Write("<tr>" + String.Concat(band.Columns.OfType<BoundDataField>().Select(c => "<td>" + Text(c, child[c.DataFieldName]) + "</td>")) + "</tr>");
                 writer.Write("</table></td></tr>");
             }
         }
@@ -407,7 +405,7 @@ namespace Infragistics.Web.UI.GridControls
                         if (value != null) ticked.Add(key); else ticked.Remove(key);
                     }
                     else if (bound is BoundCheckBoxField ? IsTrue(Value(column, i)) != (value != null) : value != null && value != EditText(Value(column, i)))
-                        Behaviors.EditingCore.Update(this, Table.Rows[i], FieldName(bound), bound is BoundCheckBoxField ? (object)(value != null) : value);
+                        Behaviors.EditingCore.Update(this, Table.Rows[i], bound.DataFieldName, bound is BoundCheckBoxField ? (object)(value != null) : value);
                 }
             }
         }

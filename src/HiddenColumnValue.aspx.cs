@@ -70,23 +70,23 @@ namespace ASPNETAJAX
 
         private void AddColumn(string columnKey, string baseColumn, string dataType, bool isHidden)
         {
-            var nameField = new BoundDataField();
-            nameField.Key = columnKey;
-            nameField.DataFieldName = baseColumn;
-            nameField.HtmlEncode = false;
-            nameField.DataType = dataType;
-            nameField.Header.Text = columnKey;
+            var gridColumn = new BoundDataField();
+            gridColumn.Key = columnKey;
+            gridColumn.DataFieldName = baseColumn;
+            gridColumn.HtmlEncode = false;
+            gridColumn.DataType = dataType;
+            gridColumn.Header.Text = columnKey;
 
 
             if (isHidden)
             {
-                nameField.Hidden = true;
+                gridColumn.Hidden = true;
             }
             else
             {
-                nameField.Width = Unit.Pixel(100);
+                gridColumn.Width = Unit.Pixel(100);
             }
-            WebHierarchicalDataGrid1.Columns.Add(nameField);
+            WebHierarchicalDataGrid1.Columns.Add(gridColumn);
 
             EditingColumnSetting cs = new EditingColumnSetting();
             cs.ColumnKey = columnKey;

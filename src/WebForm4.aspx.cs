@@ -104,13 +104,13 @@ namespace ASPNETAJAX
 
         private void AddCheckBoxColumn(string columnKey, string dataType)
         {
-            UnboundCheckBoxField currentFieldDeleteGridColumn = new UnboundCheckBoxField();
-            currentFieldDeleteGridColumn.Key = columnKey;
-            currentFieldDeleteGridColumn.HtmlEncode = false;
-            currentFieldDeleteGridColumn.DataType = dataType;
-            currentFieldDeleteGridColumn.HeaderCheckBoxMode = CheckBoxMode.TriState;
-            currentFieldDeleteGridColumn.Header.Text = columnKey;
-            WebDataGrid1.Columns.Add(currentFieldDeleteGridColumn);
+            UnboundCheckBoxField cbfield = new UnboundCheckBoxField();
+            cbfield.Key = columnKey;
+            cbfield.HtmlEncode = false;
+            cbfield.DataType = dataType;
+            cbfield.HeaderCheckBoxMode = CheckBoxMode.TriState;
+            cbfield.Header.Text = columnKey;
+            WebDataGrid1.Columns.Add(cbfield);
         }
 
         private void AddColumnsToGrid()

@@ -295,25 +295,25 @@ namespace ASPNETAJAX
 
         private void AddColumn(string columnKey, string baseColumn, string dataType, bool isHidden)
         {
-            Infragistics.Web.UI.GridControls.BoundDataField bdfA1 = new Infragistics.Web.UI.GridControls.BoundDataField();
-            bdfA1.Key = columnKey;
-            bdfA1.DataFieldName = baseColumn;
+            Infragistics.Web.UI.GridControls.BoundDataField gridColumn = new Infragistics.Web.UI.GridControls.BoundDataField();
+            gridColumn.Key = columnKey;
+            gridColumn.DataFieldName = baseColumn;
             // HtmlEncode is off so that markup in cell values is shown as markup; the exporters
             // strip anchor tags for this reason.
-            bdfA1.HtmlEncode = false;
-            bdfA1.DataType = dataType;
-            bdfA1.Header.Text = columnKey;
+            gridColumn.HtmlEncode = false;
+            gridColumn.DataType = dataType;
+            gridColumn.Header.Text = columnKey;
 
 
             if (isHidden)
             {
-                bdfA1.Hidden = true;
+                gridColumn.Hidden = true;
             }
             else
             {
-                bdfA1.Width = Unit.Pixel(100);
+                gridColumn.Width = Unit.Pixel(100);
             }
-            WebHierarchicalDataGrid1.GridView.Columns.Add(bdfA1);
+            WebHierarchicalDataGrid1.GridView.Columns.Add(gridColumn);
 
             EditingColumnSetting cs = new EditingColumnSetting();
             cs.ColumnKey = columnKey;
@@ -325,13 +325,13 @@ namespace ASPNETAJAX
 
         private void AddColumn(string columnKey, string baseColumn, string dataType, int band)
         {
-            Infragistics.Web.UI.GridControls.BoundDataField bdfA1 = new Infragistics.Web.UI.GridControls.BoundDataField();
-            bdfA1.Key = columnKey;
-            bdfA1.DataFieldName = baseColumn;
-            bdfA1.HtmlEncode = false;
-            bdfA1.DataType = dataType;
-            bdfA1.Header.Text = columnKey;
-            WebHierarchicalDataGrid1.GridView.Bands[band].Columns.Add(bdfA1);
+            Infragistics.Web.UI.GridControls.BoundDataField gridColumn = new Infragistics.Web.UI.GridControls.BoundDataField();
+            gridColumn.Key = columnKey;
+            gridColumn.DataFieldName = baseColumn;
+            gridColumn.HtmlEncode = false;
+            gridColumn.DataType = dataType;
+            gridColumn.Header.Text = columnKey;
+            WebHierarchicalDataGrid1.GridView.Bands[band].Columns.Add(gridColumn);
 
             EditingColumnSetting cs = new EditingColumnSetting();
             cs.ColumnKey = columnKey;

@@ -38,14 +38,11 @@ namespace ASPNETAJAX
         {
             this.WebHierarchicalDataGrid1.Behaviors.CreateBehavior<EditingCore>();
             this.WebHierarchicalDataGrid1.Behaviors.EditingCore.Behaviors.CreateBehavior<CellEditing>();
-            this.WebHierarchicalDataGrid1.Behaviors.CreateBehavior<EditingCore>();
-            this.WebHierarchicalDataGrid1.Behaviors.EditingCore.Behaviors.CreateBehavior<CellEditing>();
         }
 
         private void AddColumnsToGrid()
         {
             WebHierarchicalDataGrid1.Columns.Clear();
-            this.WebHierarchicalDataGrid1.Columns.Clear();
             AddColumn("A1", "A1", "System.String", false);
             AddColumn("A2", "A2", "System.Int64", false);
             // A string, as the table built here fills it with values such as "Hidden 3".
